@@ -40,6 +40,10 @@ namespace MAC_Switcher
             }
         }
 
+        public class Settings
+        {
+        }
+
         public static void saveSettings(Settings settings)
         {
             // The folder and the skeleton file are created on demand so that the first save works
