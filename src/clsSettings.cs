@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
-using static MAC_Switcher.clsSettings;
 
 namespace MAC_Switcher
 {
