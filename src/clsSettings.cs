@@ -166,11 +166,11 @@ namespace MAC_Switcher
 
                             foreach (Adapter a in adapter)
                             {
-                                XmlNode newMAC = xmldoc.CreateElement("Adapter");
-                                node2.AppendChild(newMAC);
+                                XmlNode newAdapter = xmldoc.CreateElement("Adapter");
+                                node2.AppendChild(newAdapter);
                                 XmlNode NameNode = xmldoc.CreateElement("Name");
                                 NameNode.InnerText = a.name;
-                                newMAC.AppendChild(NameNode);
+                                newAdapter.AppendChild(NameNode);
                             }
 
                             // Only the first "SavedData" directly under "Data" is rewritten; the
